@@ -37,16 +37,4 @@ namespace AuroraOCT.EVRARIA
         TLCP = 19,   /*!< Too long command par. */
         TOUT = 20,   /*!< Command Time out */
     };
-
-    /// <summary>
-    /// Values run OK=0, NOK=1, NOQA=2, X=3 in declaration order; inserting a member shifts any
-    /// stored number.
-    /// </summary>
-    public enum eLDDResult
-    {
-        OK,
-        NOK,
-        NOQA,
-        X
-    };
 }

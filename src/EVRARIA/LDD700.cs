@@ -1,5 +1,3 @@
-using Aurora.Api.Attributes;
-
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,8 +5,6 @@ using System.Text;
 using System.Xml.Linq;
 
 using Aurora.Api.Devices;
-using Aurora.Core.AppFramework;
-using Aurora.Api.Enums;
 using System.Runtime.CompilerServices;
 
 namespace AuroraOCT.EVRARIA
@@ -38,7 +34,7 @@ namespace AuroraOCT.EVRARIA
         {
         }
 
-        public int Open(OCTConfig Config)
+        public int Open(AuroraOCT.OCTConfig Config)
         {
             // In simulation nothing is stored or connected and 0 is returned, so config stays
             // unset.

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Input;
 using Aurora.View;
 using Aurora;
-using ExLaser;
 using System.Windows.Threading;
 
 namespace AuroraOCT.Valdano.Views
