@@ -336,7 +336,7 @@ namespace AuroraOCT.EVRARIA
             int nRes = 0;
             string rxOut;
 
-            nRes = SendAndRecieveCommand(LDDCommand.GET_ERROR, out rxOut);
+            nRes = SendAndRecieveCommand(LDDCommand.CLEAR_ERROR, out rxOut);
             if (nRes == 3)
             {
                 nRes = 0;
@@ -346,7 +346,7 @@ namespace AuroraOCT.EVRARIA
             {
                 nRes = 0;
 
-                if(rxOut.CompareTo("Unhandled Error\r\n") == 0) {
+                if(rxOut.CompareTo("Unhandled Error") == 0) {
                     bCleard = false;
                 }
                 else
@@ -397,7 +397,7 @@ namespace AuroraOCT.EVRARIA
             string rxOut;
 
             nRes = SendAndRecieveCommand(LDDCommand.RESTART_SOFTWARE, out rxOut);
-            if (rxOut.CompareTo("Restarting Software\r\n") == 0)
+            if (rxOut.CompareTo("Restarting Software") == 0)
             {
                 bRestarted = true;
             }
@@ -415,7 +415,7 @@ namespace AuroraOCT.EVRARIA
             string rxOut;
 
             nRes = SendAndRecieveCommand(LDDCommand.GET_SOFTWARE_RUNNING, out rxOut);
-            if (rxOut.CompareTo("1\r\n") == 0)
+            if (rxOut.CompareTo("1") == 0)
             {
                 bRunning = true;
             }
@@ -477,15 +477,15 @@ namespace AuroraOCT.EVRARIA
 
             nRes = SendAndRecieveCommand(LDDCommand.GET_REMOTE_MODE, out strOut);
 
-            if (strOut.CompareTo("OFF\r\n") == 0)
+            if (strOut.CompareTo("OFF") == 0)
             {
                 nRemoteMode = 0;
             }
-            else if (strOut.CompareTo("Remote Job Mode\r\n") == 0)
+            else if (strOut.CompareTo("Remote Job Mode") == 0)
             {
                 nRemoteMode = 1;
             }
-            else if (strOut.CompareTo("\"Remote Sequence Mode\r\n") == 0)
+            else if (strOut.CompareTo("Remote Sequence Mode") == 0)
             {
                 nRemoteMode = 2;
             }
@@ -634,7 +634,7 @@ namespace AuroraOCT.EVRARIA
             return nRes;
         }
 
-        public int get_last_seqeunce_result(eLDDResult eResult)
+        public int get_last_seqeunce_result(out eLDDResult eResult)
         {
             string strOut;
             int nRes = get_last_seqeunce_result(out strOut);
