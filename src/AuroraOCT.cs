@@ -38,6 +38,9 @@ namespace AuroraOCT
         /// only through strSerialNumber.
         /// </summary>
         int get_serial_number(in string strCheckSerialNumber, out string strSerialNumber);
+        int get_serial_number(out string strSerialNumber);
+        int clear_serial_number();
+        int clear_serial_number(int nSerialNumber);
         int start_software();
         int set_sequence_file(string SeqFileName);
         int start(string strFileName);

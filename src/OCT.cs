@@ -397,6 +397,33 @@ namespace AuroraOCT
             return _OCT.get_serial_number(in strCheckSerialNumber, out strSerialNumber);
         }
 
+        public int get_serial_number(out string strSerialNumber)
+        {
+            if (!IsActivated || _OCT == null)
+            {
+                strSerialNumber = "";
+                return -17000;
+            }
+
+            return _OCT.get_serial_number(out strSerialNumber);
+        }
+
+        public int clear_serial_number()
+        {
+            if (!IsActivated || _OCT == null)
+                return -1;
+
+            return _OCT.clear_serial_number();
+        }
+
+        public int clear_serial_number(int nSerialNumber)
+        {
+            if (!IsActivated || _OCT == null)
+                return -1;
+
+            return _OCT.clear_serial_number(nSerialNumber);
+        }
+
         public int start_software()
         {
             if (!IsActivated || _OCT == null)

@@ -16,6 +16,8 @@ namespace AuroraOCT.Views
             InitializeComponent();
             UCViewModel = new UCOCTManualMotionViewModel(aurora, deviceId);
             DataContext = UCViewModel;
+            // The state is polled only while the panel is visible.
+            IsVisibleChanged += (sender, e) => UCViewModel.CMD_VisibleChanged.Execute(e.NewValue);
             // FindResource throws if Actions_ClearDrawingImage cannot be found in the resource
             // lookup path. This runs after InitializeComponent so that ImageClear exists.
             UpdateImage();

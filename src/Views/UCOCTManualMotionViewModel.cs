@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
@@ -205,6 +206,8 @@ namespace AuroraOCT.Views
         }
         private void InitializeUIProperties()
         {
+            ListItemSerialNumbers = new ObservableCollection<ListItem>();
+            ListItemLDDSerialNumbers = new ObservableCollection<ListItem>();
             strSequenceResult = "";
             strSequenceFileName = "";
         }
@@ -243,6 +246,15 @@ namespace AuroraOCT.Views
             {
                 if(_OCT.Config.Type == eOCTType.EVRARIA_LDD700)
                 {
+                    string RTStr;
+                    if (_OCT.get_serial_number(out RTStr) == (int)ErrCode.OK)
+                    {
+                        ListItemSerialNumbers.Add(new ListItem { Name = RTStr });
+                    }
+                    else
+                    {
+                        MessageUtil.CreateAndShowMessageDialog("Fail", $"SerialNumber Reload is Failed.");
+                    }
                 }
                
             }
@@ -254,6 +266,15 @@ namespace AuroraOCT.Views
 
             if (_OCT != null)
             {
+                if (_OCT.clear_serial_number() == (int)ErrCode.OK)
+                {
+                    ListItemSerialNumbers.Clear();
+                    ListItemLDDSerialNumbers.Clear();
+                }
+                else
+                {
+                    MessageUtil.CreateAndShowMessageDialog("Fail", $"SerialNumber Clear is Failed.");
+                }
             }
         }
         private void GetSerialNumberFromFile(object obj)
@@ -262,8 +283,7 @@ namespace AuroraOCT.Views
 
             if (_OCT != null)
             {
-                // Clears the backing field without raising a change, and throws if no list was
-                // ever assigned, since neither collection is created in this class.
+                // Clears the backing field without raising a change.
                 _ListItemLDDSerialNumbers.Clear();
                 foreach(ListItem i in ListItemSerialNumbers)
                 {
@@ -328,8 +348,26 @@ namespace AuroraOCT.Views
         {
             if (_OCT.IsSimul == true) { return; }
 
+            if (string.IsNullOrEmpty(strCellSerialNumber))
+            {
+                MessageUtil.CreateAndShowMessageDialog("Fail", $"SerialNumber is empty");
+                return;
+            }
             if (_OCT != null)
             {
+                int nSerialNumber;
+                if (int.TryParse(strCellSerialNumber, out nSerialNumber) && _OCT.clear_serial_number(nSerialNumber) == (int)ErrCode.OK)
+                {
+                    foreach (var list in new[] { ListItemSerialNumbers, ListItemLDDSerialNumbers })
+                    {
+                        foreach (ListItem item in list.Where(i => i.Name == strCellSerialNumber).ToList())
+                            list.Remove(item);
+                    }
+                }
+                else
+                {
+                    MessageUtil.CreateAndShowMessageDialog("Fail", $"{strCellSerialNumber} SerialNumber Remove is Failed.");
+                }
             }
         }
         private void Connect(object obj)
@@ -451,16 +489,24 @@ namespace AuroraOCT.Views
             if (_OCT != null)
             {
                 List<String> RTResult;
-                // Both results are fetched but never shown; a failure only raises a dialog, and
+                // Both results are shown, items joined with ", "; a failure raises a dialog, and
                 // the second query runs even when the first one fails.
                 if (_OCT.get_last_job_result(out RTResult) != (int)ErrCode.OK)
                 {
                     MessageUtil.CreateAndShowMessageDialog("Fail", $"Job Running Failed.");
                 }
+                else
+                {
+                    strJobResult = string.Join(", ", RTResult);
+                }
                 List<string> RTFailCodes;
                 if (_OCT.get_last_job_fail_codes(out RTFailCodes) != (int)ErrCode.OK)
                 {
                     MessageUtil.CreateAndShowMessageDialog("Fail", $"Job Error Code Response Failed.");
+                }
+                else
+                {
+                    strJobLastError = string.Join(", ", RTFailCodes);
                 }
             }
         }
