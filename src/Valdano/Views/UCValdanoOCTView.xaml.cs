@@ -15,6 +15,8 @@ namespace AuroraOCT.Valdano.Views
         public UCValdanoOCTView()
         {
             InitializeComponent();
+            // The host sets the DataContext; its indicators refresh only while the view is visible.
+            IsVisibleChanged += (sender, e) => (DataContext as UCValdanoOCTViewModel)?.CMD_VisibleChanged.Execute(e.NewValue);
         }
     }
 }

@@ -132,7 +132,7 @@ namespace AuroraOCT.Valdano.Views
         }
        
         /// <summary>
-        /// Declared for binding but never assigned here, so it stays 0.
+        /// The light path the device uses (0 picks the A axes), refreshed by Update.
         /// </summary>
         public int LightPathFromLaser
         {
@@ -182,8 +182,8 @@ namespace AuroraOCT.Valdano.Views
         }
 
         /// <summary>
-        /// Refreshes only the Is* flags and getPosition* values; the writable properties are never
-        /// read back, so they show the operator's last choice.
+        /// Refreshes only the Is* flags, getPosition* values and LightPathFromLaser; the writable
+        /// properties are never read back, so they show the operator's last choice.
         /// </summary>
         private void Update(object sender, EventArgs e)
         {
@@ -192,6 +192,7 @@ namespace AuroraOCT.Valdano.Views
             IsPosGen = _dev.IsPosGen();
             getPositionX = _dev.GetPositionX();
             getPositionY = _dev.GetPositionY();
+            LightPathFromLaser = _dev.LightPath;
         }
     }
 
