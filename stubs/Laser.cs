@@ -1,7 +1,6 @@
 // Stand-in for the laser controller (AuroraLaser): a device whose core is a plain image of the
 // controller's I/O words. Words written by the plug-in read back; the words the controller sends
 // (ReadNode) are set by whoever drives the stand-in.
-using System;
 using Aurora.Api;
 using AuroraLaser.Trumpf;
 

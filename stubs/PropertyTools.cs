@@ -7,24 +7,12 @@ namespace PropertyTools.DataAnnotations
     [AttributeUsage(AttributeTargets.Property)]
     public class DisplayNameAttribute : Attribute
     {
-        public DisplayNameAttribute(string displayName)
-        {
-            DisplayName = displayName;
-        }
-
-        public string DisplayName { get; }
+        public DisplayNameAttribute(string displayName) { }
     }
 
     [AttributeUsage(AttributeTargets.Property)]
     public class VisibleByAttribute : Attribute
     {
-        public VisibleByAttribute(string propertyName, bool value)
-        {
-            PropertyName = propertyName;
-            Value = value;
-        }
-
-        public string PropertyName { get; }
-        public bool Value { get; }
+        public VisibleByAttribute(string propertyName, bool value) { }
     }
 }

@@ -27,13 +27,8 @@ namespace Aurora.Api.Devices
         private TcpClient _client;
         private NetworkStream _stream;
 
-        protected string DeviceId { get; }
-        protected bool IsSimul { get; }
-
         public SocketConn(string deviceId, bool isSimul)
         {
-            DeviceId = deviceId;
-            IsSimul = isSimul;
         }
 
         /// <summary>Connects to the configured address and port: 0 on success, -1 on failure.</summary>
