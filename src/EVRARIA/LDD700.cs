@@ -278,12 +278,16 @@ namespace AuroraOCT.EVRARIA
          * get_lv_ref_plane_pos
          * set_lv_ref_plane_pos
          */
-        public int get_lv_ref_plane_pos()
+        public int get_lv_ref_plane_pos(out int nRef_Plane_Pos)
         {
             int nRes = 0;
             string strOut;
 
             nRes = SendAndRecieveCommand(LDDCommand.GET_LIVE_REF_PLANE_POS, out strOut);
+            if (nRes == 0)
+                nRef_Plane_Pos = Convert.ToInt32(strOut);
+            else
+                nRef_Plane_Pos = 0;
 
             return nRes;
         }
@@ -331,7 +335,7 @@ namespace AuroraOCT.EVRARIA
             return nRes;
         }
 
-        public int clear_error(bool bCleard)
+        public int clear_error(out bool bCleard)
         {
             int nRes = 0;
             string rxOut;

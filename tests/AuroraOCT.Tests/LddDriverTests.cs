@@ -45,7 +45,8 @@ namespace AuroraOCT.Tests
             Assert.Equal(0, _ldd.set_lv_ref_plane_pos(100));
             Assert.Equal(100, _sensor.RefPlanePos);
             Assert.Equal(3, _ldd.set_lv_ref_plane_pos(9000));
-            Assert.Equal(0, _ldd.get_lv_ref_plane_pos());
+            Assert.Equal(0, _ldd.get_lv_ref_plane_pos(out int position));
+            Assert.Equal(100, position);
         }
 
         [Fact]
@@ -55,10 +56,15 @@ namespace AuroraOCT.Tests
             Assert.Equal(0, _ldd.get_error(out int code));
             Assert.Equal(7, code);
 
-            Assert.Equal(0, _ldd.clear_error(false));
+            Assert.Equal(0, _ldd.clear_error(out bool cleared));
+            Assert.True(cleared);
             Assert.Equal(0, _sensor.Error);
             Assert.Equal(0, _ldd.get_error(out code));
             Assert.Equal(0, code);
+
+            _ldd.DisConnect();
+            Assert.Equal(2, _ldd.clear_error(out cleared));
+            Assert.False(cleared);
         }
 
         [Fact]
