@@ -65,8 +65,8 @@ namespace AuroraStubs
             {
                 try
                 {
-                    var reader = new System.IO.StreamReader(client.GetStream(), Encoding.UTF8);
                     var stream = client.GetStream();
+                    var reader = new System.IO.StreamReader(stream, Encoding.UTF8);
                     string line;
                     while ((line = reader.ReadLine()) != null)
                     {
