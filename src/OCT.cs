@@ -67,6 +67,7 @@ namespace AuroraOCT
             if (_OCT != null)
             {
                 _OCT.DisConnect();
+                _OCT = null;
             }
             return 0;
         }

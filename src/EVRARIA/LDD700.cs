@@ -1372,10 +1372,11 @@ namespace AuroraOCT.EVRARIA
             List<string> strGetDatas = new List<string>();
             string sRet = "";
             int nResult = 0;
+            bool bSeen = false;
             //data collect
             int result = get_last_job_metric("KHD", "FTMIN", out strGetDatas);
-            // Zero marks "nothing seen yet", so the first numeric entry seeds the minimum: ["30",
-            // "X", "12"] gives "12". If every entry is "X" the result is "0".
+            // The first numeric entry seeds the minimum, a genuine zero included: ["30", "X",
+            // "12"] gives "12". If every entry is "X" the result is "0".
             for (int i = 0; i < strGetDatas.Count; i++)
             {
                 if (strGetDatas[i].CompareTo("X") == 0)
@@ -1385,7 +1386,7 @@ namespace AuroraOCT.EVRARIA
                 {
                     int n;
                     int.TryParse(strGetDatas[i], out n);
-                    if (nResult > n || nResult == 0) { nResult = n; }
+                    if (nResult > n || !bSeen) { nResult = n; bSeen = true; }
                 }
             }
             sRet = nResult.ToString();
@@ -1411,6 +1412,7 @@ namespace AuroraOCT.EVRARIA
             List<string> strGetDatas = new List<string>();
             string sRet = "";
             int nResult = 0;
+            bool bSeen = false;
             //data collect
             int result = get_last_job_metric("KHD", "FTMAX", out strGetDatas);
             // Same seeding rule as the minimum: ["30", "X", "12"] gives "30", and data that is all
@@ -1424,7 +1426,7 @@ namespace AuroraOCT.EVRARIA
                 {
                     int n;
                     int.TryParse(strGetDatas[i], out n);
-                    if (nResult < n || nResult == 0) { nResult = n; }
+                    if (nResult < n || !bSeen) { nResult = n; bSeen = true; }
                 }
             }
             sRet = nResult.ToString();

@@ -314,9 +314,11 @@ namespace AuroraOCT.Views
             }
             if (_OCT != null)
             {
-                // The return code is ignored, so the operator gets no feedback on a failed
-                // registration.
-                _OCT.AddWorkPieceID(strCellSerialNumber);
+                // Only a failed registration opens a dialog.
+                if (_OCT.AddWorkPieceID(strCellSerialNumber) != (int)ErrCode.OK)
+                {
+                    MessageUtil.CreateAndShowMessageDialog("Fail", $"{strCellSerialNumber} SerialNumber Add is Failed.");
+                }
             }
 
         }
@@ -404,16 +406,13 @@ namespace AuroraOCT.Views
 
             if (_OCT != null)
             {
-                // Reuses the connection check as the result, so the message reports the connection
-                // state, not whether the software started.
-                _OCT.start_software();
-                if (_OCT.GetConnected() == true)
+                if (_OCT.start_software() == (int)ErrCode.OK)
                 {
-                    MessageUtil.CreateAndShowMessageDialog("Success", $"OCT is Connected.");
+                    MessageUtil.CreateAndShowMessageDialog("Success", $"Software Starting is Completed.");
                 }
                 else
                 {
-                    MessageUtil.CreateAndShowMessageDialog("Fail", $"OCT is not Connected.");
+                    MessageUtil.CreateAndShowMessageDialog("Fail", $"Software Starting is Failed.");
                 }
             }
         }
