@@ -144,8 +144,7 @@ namespace AuroraOCT.Valdano
             // reads back as 100.0.
             uint X1000 = ((uint)(ushort)highWord << 16) | (ushort)lowWord;
 
-            double x = (double)X1000 / 1000;
-            return x;
+            return (double)X1000 / 1000;
         }
         public double GetPositionY()
         {
@@ -154,9 +153,7 @@ namespace AuroraOCT.Valdano
 
             uint Y1000 = ((uint)(ushort)highWord << 16) | (ushort)lowWord;
 
-            double x = (double)Y1000 / 1000;
-
-            return x;
+            return (double)Y1000 / 1000;
         }
 
         /// <summary>
@@ -175,16 +172,16 @@ namespace AuroraOCT.Valdano
             // ToWordsLowFirst returns null for text longer than 8 bytes, and WordsToUlong then
             // yields 0, so an over-long serial number is written as zeros.
             var words = ToWordsLowFirst(SerialNo, 4);      // sn==null이면 4개의 0 반환
-            ulong u5 = WordsToUlong_LswFirst(words);
-            _core.SetMultiWord(_config.WpSerialNoIW_4W, 4, u5);
+            ulong packed = WordsToUlong_LswFirst(words);
+            _core.SetMultiWord(_config.WpSerialNoIW_4W, 4, packed);
 
         }
 
         public void SetWorkPieceID(string id)
         {
             var words = ToWordsLowFirst(id, 4);            // sn==null이면 4개의 0 반환
-            ulong u5 = WordsToUlong_LswFirst(words);
-            _core.SetMultiWord(_config.WpIdIW_4W, 4, u5);
+            ulong packed = WordsToUlong_LswFirst(words);
+            _core.SetMultiWord(_config.WpIdIW_4W, 4, packed);
         }
 
         public void SetOctReady(bool preTrigger, bool inTrigger, bool posGen)
@@ -239,37 +236,37 @@ namespace AuroraOCT.Valdano
         /// </summary>
         public (eOctControlOutputBit, bool) GetSeamResult()
         {
-            (eOctControlOutputBit, bool) OK = default;
+            (eOctControlOutputBit, bool) result = default;
 
             var OK_NOK_ERROR = new bool[] { IsSeamOk(), IsSeamNok(), IsProcedureFaultSeam() };
             if (OK_NOK_ERROR[0])
-                OK.Item1 = eOctControlOutputBit.SeamOk;
+                result.Item1 = eOctControlOutputBit.SeamOk;
             else if (OK_NOK_ERROR[1])
-                OK.Item1 = eOctControlOutputBit.SeamNok;
+                result.Item1 = eOctControlOutputBit.SeamNok;
             else
-                OK.Item1 = eOctControlOutputBit.ProcedureFaultSeam;
+                result.Item1 = eOctControlOutputBit.ProcedureFaultSeam;
 
             // If several bits are set, OK wins over NOK, and NOK wins over fault.
-            OK.Item2 = OK_NOK_ERROR.Select(ok => ok ? 1 : 0).Sum() > 0;
+            result.Item2 = OK_NOK_ERROR.Select(ok => ok ? 1 : 0).Sum() > 0;
 
-            return OK;
+            return result;
         }
 
         public (eOctControlOutputBit, bool) GetPartResult()
         {
-            (eOctControlOutputBit, bool) OK = default;
+            (eOctControlOutputBit, bool) result = default;
 
             var OK_NOK_ERROR = new bool[] { IsPartOk(), IsPartNok(), IsProcedureFaultPart() };
             if (OK_NOK_ERROR[0])
-                OK.Item1 = eOctControlOutputBit.PartOk;
+                result.Item1 = eOctControlOutputBit.PartOk;
             else if (OK_NOK_ERROR[1])
-                OK.Item1 = eOctControlOutputBit.PartNok;
+                result.Item1 = eOctControlOutputBit.PartNok;
             else
-                OK.Item1 = eOctControlOutputBit.ProcedureFaultPart;
+                result.Item1 = eOctControlOutputBit.ProcedureFaultPart;
 
-            OK.Item2 = OK_NOK_ERROR.Select(ok => ok ? 1 : 0).Sum() > 0;
+            result.Item2 = OK_NOK_ERROR.Select(ok => ok ? 1 : 0).Sum() > 0;
 
-            return OK;
+            return result;
         }
 
         #region // Helper Method
