@@ -41,7 +41,7 @@ namespace AuroraOCT
             // returns its fallback value.
             if (IsSimul)
             {
-                return 0;
+                return (int)ErrCode.OK;
             }
 
             switch (Config.Type)
@@ -69,7 +69,7 @@ namespace AuroraOCT
                 _OCT.DisConnect();
                 _OCT = null;
             }
-            return 0;
+            return (int)ErrCode.OK;
         }
 
         /// <summary>
@@ -261,8 +261,7 @@ namespace AuroraOCT
             if (!IsActivated || _OCT == null)
                 return "";
 
-            string strResult = _OCT.GetResult();
-            return strResult;
+            return _OCT.GetResult();
         }
 
         public void DisConnect()
@@ -278,9 +277,7 @@ namespace AuroraOCT
             if (!IsActivated || _OCT == null)
                 return -1;
 
-            int nstatus = _OCT.EnterRemoteMode(Timeout);
-
-            return nstatus;
+            return _OCT.EnterRemoteMode(Timeout);
         }
 
         public int GetStatus()
@@ -288,9 +285,7 @@ namespace AuroraOCT
             if (!IsActivated || _OCT == null)
                 return -1;
 
-            int nstatus = _OCT.GetStatus();
-
-            return nstatus;
+            return _OCT.GetStatus();
         }
 
         public int SetRemoteControl(int RemoteMode)
@@ -306,9 +301,7 @@ namespace AuroraOCT
             if (!IsActivated || _OCT == null)
                 return -1;
 
-            int nstatus = _OCT.SetProgram(nProgram);
-
-            return nstatus;
+            return _OCT.SetProgram(nProgram);
         }
 
         public int GetRemoteControl()
@@ -316,9 +309,7 @@ namespace AuroraOCT
             if (!IsActivated || _OCT == null)
                 return -1;
             
-            int nstatus = _OCT.GetRemoteControl();
-
-            return nstatus;
+            return _OCT.GetRemoteControl();
         }
 
         /// <summary>
@@ -330,9 +321,7 @@ namespace AuroraOCT
             if (!IsActivated || _OCT == null)
                 return "0";
 
-            string AVG = _OCT.GetKHD_AVG();
-
-            return AVG;
+            return _OCT.GetKHD_AVG();
         }
 
         public string GetKHD_MIN()
@@ -340,9 +329,7 @@ namespace AuroraOCT
             if (!IsActivated || _OCT == null)
                 return "0";
 
-            string Min = _OCT.GetKHD_MIN();
-
-            return Min;
+            return _OCT.GetKHD_MIN();
         }
 
         public string GetKHD_MAX()
@@ -350,9 +337,7 @@ namespace AuroraOCT
             if (!IsActivated || _OCT == null)
                 return "0";
 
-            string Max = _OCT.GetKHD_MAX();
-
-            return Max;
+            return _OCT.GetKHD_MAX();
         }
 
         public string GetKHD_LowSum()
@@ -360,9 +345,7 @@ namespace AuroraOCT
             if (!IsActivated || _OCT == null)
                 return "0";
 
-            string LowSum = _OCT.GetKHD_LowSum();
-
-            return LowSum;
+            return _OCT.GetKHD_LowSum();
         }
 
         public string GetKHD_HighSum()
@@ -370,9 +353,7 @@ namespace AuroraOCT
             if (!IsActivated || _OCT == null)
                 return "0";
 
-            string HighSum = _OCT.GetKHD_HighSum();
-
-            return HighSum;
+            return _OCT.GetKHD_HighSum();
         }
 
         /// <summary>
