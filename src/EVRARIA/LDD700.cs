@@ -159,9 +159,7 @@ namespace AuroraOCT.EVRARIA
 
         public int SetProgram(int nProgram)
         {
-            int nRet = start(nProgram);
-
-            return nRet;
+            return start(nProgram);
         }
 
         public int AddWorkPieceID(string strID)
@@ -189,20 +187,12 @@ namespace AuroraOCT.EVRARIA
 
         public int SetRemoteControl(int RemoteMode)
         {
-            int nRet = 0;
-
-            nRet = set_remote_mode_type(RemoteMode);
-
-            return nRet;
-
+            return set_remote_mode_type(RemoteMode);
         }
 
         public int EnterRemoteMode(int Timeout)
         {
-            int nRet = enter_remote_mode(Timeout);
-
-            return nRet;
-
+            return enter_remote_mode(Timeout);
         }
         #region LDD700 API
 
@@ -214,9 +204,7 @@ namespace AuroraOCT.EVRARIA
         public int add_serial_number(string strSerialNumber)
         {
             string rxOut;
-            int nRes = SendAndRecieveCommand(LDDCommand.ADD_SERIAL_NUMBER, strSerialNumber, out rxOut);
-
-            return nRes;
+            return SendAndRecieveCommand(LDDCommand.ADD_SERIAL_NUMBER, strSerialNumber, out rxOut);
         }
 
         public int get_serial_number(out string strSerialNumber)
@@ -253,12 +241,9 @@ namespace AuroraOCT.EVRARIA
 
         public int clear_serial_number()
         {
-            int nRes = 0;
             string rxOut;
 
-            nRes = SendAndRecieveCommand(LDDCommand.CLEAR_SERIAL_NUMBER, out rxOut);
-
-            return nRes;
+            return SendAndRecieveCommand(LDDCommand.CLEAR_SERIAL_NUMBER, out rxOut);
         }
 
         /// <summary>
@@ -266,12 +251,9 @@ namespace AuroraOCT.EVRARIA
         /// </summary>
         public int clear_serial_number(int nSerialNumber)
         {
-            int nRes = 0;
             string rxOut;
 
-            nRes = SendAndRecieveCommand(LDDCommand.CLEAR_SERIAL_NUMBER, string.Format("-e {0}", nSerialNumber), out rxOut);
-
-            return nRes;
+            return SendAndRecieveCommand(LDDCommand.CLEAR_SERIAL_NUMBER, string.Format("-e {0}", nSerialNumber), out rxOut);
         }
 
         /* Live Reference Position
@@ -294,12 +276,9 @@ namespace AuroraOCT.EVRARIA
 
         public int set_lv_ref_plane_pos(int nRef_Plane_Pos)
         {
-            int nRes = 0;
             string strOut;
 
-            nRes = SendAndRecieveCommand(LDDCommand.SET_LIVE_REF_PLANE_POS, nRef_Plane_Pos.ToString(), out strOut);
-
-            return nRes;
+            return SendAndRecieveCommand(LDDCommand.SET_LIVE_REF_PLANE_POS, nRef_Plane_Pos.ToString(), out strOut);
         }
 
         /* Error
@@ -377,22 +356,16 @@ namespace AuroraOCT.EVRARIA
          */
         public int start_software()
         {
-            int nRes = 0;
             string rxOut;
 
-            nRes = SendAndRecieveCommand(LDDCommand.START_SOFTWARE, out rxOut);
-
-            return nRes;
+            return SendAndRecieveCommand(LDDCommand.START_SOFTWARE, out rxOut);
         }
 
         public int exit_software()
         {
-            int nRes = 0;
             string rxOut;
 
-            nRes = SendAndRecieveCommand(LDDCommand.EXIT_SOFTWARE, out rxOut);
-
-            return nRes;
+            return SendAndRecieveCommand(LDDCommand.EXIT_SOFTWARE, out rxOut);
         }
 
         public int Restart_software(out bool bRestarted)
@@ -433,22 +406,16 @@ namespace AuroraOCT.EVRARIA
 
         public int shutdown_computer()
         {
-            int nRes = 0;
             string rxOut;
 
-            nRes = SendAndRecieveCommand(LDDCommand.SHUTDOWN_COMPUTER, out rxOut);
-
-            return nRes;
+            return SendAndRecieveCommand(LDDCommand.SHUTDOWN_COMPUTER, out rxOut);
         }
 
         public int restart_computer()
         {
-            int nRes = 0;
             string rxOut;
 
-            nRes = SendAndRecieveCommand(LDDCommand.RESTART_COMPUTER, out rxOut);
-
-            return nRes;
+            return SendAndRecieveCommand(LDDCommand.RESTART_COMPUTER, out rxOut);
         }
 
         /* Remote Mode Commands
@@ -466,12 +433,9 @@ namespace AuroraOCT.EVRARIA
          */
         public int set_sequence_file(string SeqFileName)
         {
-            int nRes = 0;
             string strOut;
 
-            nRes = SendAndRecieveCommand(LDDCommand.SET_SEQUENCE_FILE, SeqFileName, out strOut);
-
-            return nRes;
+            return SendAndRecieveCommand(LDDCommand.SET_SEQUENCE_FILE, SeqFileName, out strOut);
         }
 
         public int get_remote_mode(out int nRemoteMode)
@@ -503,7 +467,6 @@ namespace AuroraOCT.EVRARIA
 
         public int set_remote_mode_type(int nRemoteMode)
         {
-            int nRes = 0;
             string rxOut;
             string sendarg;
 
@@ -522,9 +485,7 @@ namespace AuroraOCT.EVRARIA
                 return 2;
             }
 
-            nRes = SendAndRecieveCommand(LDDCommand.SET_REMOTE_MODE, sendarg, out rxOut);
-
-            return nRes;
+            return SendAndRecieveCommand(LDDCommand.SET_REMOTE_MODE, sendarg, out rxOut);
         }
 
         /// <summary>
@@ -532,53 +493,38 @@ namespace AuroraOCT.EVRARIA
         /// </summary>
         public int enter_remote_mode(int ntimeout = (30 * 1000))
         {
-            int nRes = 0;
             string rxOut;
             string arg = string.Format("-t {0}",ntimeout);
 
-            nRes = SendAndRecieveCommand(LDDCommand.ENTER_REMOTE_MODE, arg, out rxOut);
-
-            return nRes;
+            return SendAndRecieveCommand(LDDCommand.ENTER_REMOTE_MODE, arg, out rxOut);
         }
 
         public int exit_remote_mode()
         {
-            int nRes = 0;
             string strOut;
 
-            nRes = SendAndRecieveCommand(LDDCommand.EXIT_REMOTE_MODE, out strOut);
-
-            return nRes;
+            return SendAndRecieveCommand(LDDCommand.EXIT_REMOTE_MODE, out strOut);
         }
 
         public int start(int nSlotNumber)
         {
-            int nRes = 0;
             string strOut;
 
-            nRes = SendAndRecieveCommand(LDDCommand.START, nSlotNumber.ToString(), out strOut);
-
-            return nRes;
+            return SendAndRecieveCommand(LDDCommand.START, nSlotNumber.ToString(), out strOut);
         }
 
         public int start(string strFileName)
         {
-            int nRes = 0;
             string strOut;
 
-            nRes = SendAndRecieveCommand(LDDCommand.START, strFileName, out strOut);
-
-            return nRes;
+            return SendAndRecieveCommand(LDDCommand.START, strFileName, out strOut);
         }
 
         public int stop()
         {
-            int nRes = 0;
             string strOut;
 
-            nRes = SendAndRecieveCommand(LDDCommand.STOP, out strOut);
-
-            return nRes;
+            return SendAndRecieveCommand(LDDCommand.STOP, out strOut);
         }
 
         public int get_last_job_result(out string strResult)
@@ -588,8 +534,7 @@ namespace AuroraOCT.EVRARIA
             strResult = "";
 
             nRes = SendAndRecieveCommand(LDDCommand.GET_LAST_JOB_RESULT, out rxOut);
-            List<string> lsOut = new List<string>();
-            lsOut = ParseReceiveMsgVer2(rxOut);
+            List<string> lsOut = ParseReceiveMsgVer2(rxOut);
             if (nRes == 0)
             {
                 // An empty payload after ACK returns 3, the same value a NAV reply gives.
@@ -664,8 +609,7 @@ namespace AuroraOCT.EVRARIA
             strResult = "";
 
             nRes = SendAndRecieveCommand(LDDCommand.GET_LAST_SEQ_RESULT, out rxOut);
-            List<string> lsOut = new List<string>();
-            lsOut = ParseReceiveMsgVer2(rxOut);
+            List<string> lsOut = ParseReceiveMsgVer2(rxOut);
             if (nRes == 0)
             {
                 if (rxOut == null || rxOut.Trim() == "")
@@ -724,10 +668,9 @@ namespace AuroraOCT.EVRARIA
 
             nRes = SendAndRecieveCommand(LDDCommand.GET_LAST_JOB_METRIC, strArg, out rxOut);
             lsResult = new List<string>();
-            List<string> parseResult = new List<string>();
             // On any failure rxOut stays empty, so the list comes back empty. Otherwise entry 0 of
             // the LF split is dropped and the rest are kept, each possibly still ending in CR.
-            parseResult = ParseReceiveMsgVer2(rxOut);
+            List<string> parseResult = ParseReceiveMsgVer2(rxOut);
             for (int _seek = 1; _seek < parseResult.Count; _seek++)
             {
                 lsResult.Add(parseResult[_seek]);
@@ -751,8 +694,7 @@ namespace AuroraOCT.EVRARIA
 
             nRes = SendAndRecieveCommand(LDDCommand.GET_LAST_JOB_METRIC, strArg, out rxOut);
             lsResult = new List<string>();
-            List<string> parseResult = new List<string>();
-            parseResult = ParseReceiveMsgVer2(rxOut);
+            List<string> parseResult = ParseReceiveMsgVer2(rxOut);
             for (int _seek = 1; _seek < parseResult.Count; _seek++)
             {
                 lsResult.Add(parseResult[_seek]);
@@ -772,20 +714,12 @@ namespace AuroraOCT.EVRARIA
          */
         public int get_system_state(out string strResult)
         {
-            int nRes = 0;
-
-            nRes = SendAndRecieveCommand(LDDCommand.GET_SYSTEM_STATE, out strResult);
-
-            return nRes;
+            return SendAndRecieveCommand(LDDCommand.GET_SYSTEM_STATE, out strResult);
         }
 
         public int get_waiting_for_trigger(out string strResult)
         {
-            int nRes = 0;
-
-            nRes = SendAndRecieveCommand(LDDCommand.GET_WAITING_FOR_TRIGGER, out strResult);
-
-            return nRes;
+            return SendAndRecieveCommand(LDDCommand.GET_WAITING_FOR_TRIGGER, out strResult);
         }
 
         /// <summary>
@@ -795,18 +729,14 @@ namespace AuroraOCT.EVRARIA
         {
             string strResult = "";
             int nRes = get_waiting_for_trigger(out strResult);
-            bResult = (strResult == "TRUE") ? true : false;
+            bResult = strResult == "TRUE";
 
             return nRes;
         }
 
         public int get_ready_for_command(out string strResult)
         {
-            int nRes = 0;
-
-            nRes = SendAndRecieveCommand(LDDCommand.GET_READY_FOR_COMMAND, out strResult);
-
-            return nRes;
+            return SendAndRecieveCommand(LDDCommand.GET_READY_FOR_COMMAND, out strResult);
         }
 
         /// <summary>
@@ -816,18 +746,14 @@ namespace AuroraOCT.EVRARIA
         {
             string strResult = "";
             int nRes = get_ready_for_command(out strResult);
-            bResult = (strResult == "TRUE") ? true : false;
+            bResult = strResult == "TRUE";
 
             return nRes;
         }
 
         public int get_location_in_sequence(out string strResult)
         {
-            int nRes = 0;
-
-            nRes = SendAndRecieveCommand(LDDCommand.GET_LOCATION_IN_SEQ, out strResult);
-
-            return nRes;
+            return SendAndRecieveCommand(LDDCommand.GET_LOCATION_IN_SEQ, out strResult);
         }
 
         /// <summary>
@@ -922,9 +848,7 @@ namespace AuroraOCT.EVRARIA
 
         public int get_last_number_of_elements(out string strResult)
         {
-            int nRes = SendAndRecieveCommand(LDDCommand.GET_LAST_NUMBER_OF_ELEMENTS, out strResult);
-
-            return nRes;
+            return SendAndRecieveCommand(LDDCommand.GET_LAST_NUMBER_OF_ELEMENTS, out strResult);
         }
 
         public int get_last_number_of_elements(out int nResult)
@@ -952,9 +876,7 @@ namespace AuroraOCT.EVRARIA
             // Job file and parameter name are joined by one space, as in "<jobfile> WeldSpeed".
             string strArg = string.Format("{0} {1}",strjobfile, strParameter);
 
-            int nRes = SendAndRecieveCommand(LDDCommand.GET_JOB_PARAMETER, strArg, out strResult);
-
-            return nRes;
+            return SendAndRecieveCommand(LDDCommand.GET_JOB_PARAMETER, strArg, out strResult);
         }
 
         /// <summary>
@@ -989,9 +911,7 @@ namespace AuroraOCT.EVRARIA
         {
             string strArg = string.Format("{0} {1} {2}", strjobfile, strParameter, strValue);
 
-            int nRes = SendAndRecieveCommand(LDDCommand.SET_JOB_PARAMETER, strArg, out strResult);
-
-            return nRes;
+            return SendAndRecieveCommand(LDDCommand.SET_JOB_PARAMETER, strArg, out strResult);
         }
 
         /// <summary>
@@ -1026,31 +946,27 @@ namespace AuroraOCT.EVRARIA
         public string MakeSendCommand(string strCommand)
         {
             // Every command line ends in CRLF, the same terminator the replies are split on.
-            string strResult = strCommand + "\r\n";
-            return strResult;
+            return strCommand + "\r\n";
         }
 
-        public string MakeSendCommand(string strCommand, string strAgument)
+        public string MakeSendCommand(string strCommand, string strArgument)
         {
             // Exactly one space is inserted, so an argument that already starts with a space, as "
             // -i" and " -t" do, goes out with two.
-            string strResult = strCommand + " " + strAgument + "\r\n";
-            return strResult;
+            return strCommand + " " + strArgument + "\r\n";
         }
 
 
-        public string MakeSendCommand(string strCommand, int strAgument)
+        public string MakeSendCommand(string strCommand, int nArgument)
         {
-            string strResult = strCommand + " " + strAgument.ToString() + "\r\n";
-            return strResult;
+            return strCommand + " " + nArgument.ToString() + "\r\n";
         }
 
-        public string MakeSendCommand(string strCommand, double strAgument)
+        public string MakeSendCommand(string strCommand, double dArgument)
         {
             // double.ToString uses the current culture, so the decimal separator depends on the
             // machine locale.
-            string strResult = strCommand + " " + strAgument.ToString() + "\r\n";
-            return strResult;
+            return strCommand + " " + dArgument.ToString() + "\r\n";
         }
 
         #endregion
@@ -1319,7 +1235,7 @@ namespace AuroraOCT.EVRARIA
         */
         public string GetKHD_AVG()
         {
-            List<string> strGetDatas = new List<string>();
+            List<string> strGetDatas;
             string sRet = "";
             int nsum = 0;
             int nError = 0;
@@ -1369,7 +1285,7 @@ namespace AuroraOCT.EVRARIA
          */
         public string GetKHD_MIN()
         {
-            List<string> strGetDatas = new List<string>();
+            List<string> strGetDatas;
             string sRet = "";
             int nResult = 0;
             bool bSeen = false;
@@ -1409,7 +1325,7 @@ namespace AuroraOCT.EVRARIA
          */
         public string GetKHD_MAX()
         {
-            List<string> strGetDatas = new List<string>();
+            List<string> strGetDatas;
             string sRet = "";
             int nResult = 0;
             bool bSeen = false;
@@ -1447,7 +1363,7 @@ namespace AuroraOCT.EVRARIA
          */
         public string GetKHD_LowSum()
         {
-            List<string> strGetDatas = new List<string>();
+            List<string> strGetDatas;
             string sRet = "";
             int nResult = 0;
             //data collect
@@ -1485,7 +1401,7 @@ namespace AuroraOCT.EVRARIA
          */
         public string GetKHD_HighSum()
         {
-            List<string> strGetDatas = new List<string>();
+            List<string> strGetDatas;
             string sRet = "";
             int nResult = 0;
             //data collect
@@ -1517,7 +1433,7 @@ namespace AuroraOCT.EVRARIA
         }
         public List<string> GetKHD_Total()
         {
-            List<string> strGetDatas = new List<string>();
+            List<string> strGetDatas;
             List<string> strRetDatas = new List<string>();
             string[] resArr = null;
 

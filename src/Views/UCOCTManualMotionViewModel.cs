@@ -592,11 +592,10 @@ namespace AuroraOCT.Views
         private void QATEST(object obj)
         {
             strSequenceResult = "";
-            List<string> RTResult = new List<string>();
 
-            // The list from GetKHD_Total replaces the empty one created above; each entry is
-            // followed by ", ", so the text always ends with a trailing separator.
-            RTResult = _OCT.GetKHD_Total();
+            // Each entry from GetKHD_Total is followed by ", ", so the text always ends with a
+            // trailing separator.
+            List<string> RTResult = _OCT.GetKHD_Total();
             for (int i=0; i<RTResult.Count; i++)
             {
                 strSequenceResult += RTResult[i];
