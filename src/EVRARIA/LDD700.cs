@@ -293,7 +293,7 @@ namespace AuroraOCT.EVRARIA
             nRes = SendAndRecieveCommand(LDDCommand.GET_ERROR, out rxOut);
             // A NAV reply is read as "no current error", giving result 0 and code 0. Any other
             // non-ACK outcome, including a transport failure, becomes 2.
-            if (nRes == 3)
+            if (nRes == (int)eLDDErr.NAV)
             {
                 nRes = 0;
                 nErrorCode = 0;
@@ -320,7 +320,7 @@ namespace AuroraOCT.EVRARIA
             string rxOut;
 
             nRes = SendAndRecieveCommand(LDDCommand.CLEAR_ERROR, out rxOut);
-            if (nRes == 3)
+            if (nRes == (int)eLDDErr.NAV)
             {
                 nRes = 0;
                 bCleard = true;
@@ -482,7 +482,7 @@ namespace AuroraOCT.EVRARIA
             }
             else
             {
-                return 2;
+                return (int)eLDDErr.INV;
             }
 
             return SendAndRecieveCommand(LDDCommand.SET_REMOTE_MODE, sendarg, out rxOut);
@@ -541,7 +541,7 @@ namespace AuroraOCT.EVRARIA
                 if (rxOut == null || rxOut.Trim() == "")
                 {
                     strResult = "";
-                    return 3;
+                    return (int)eLDDErr.NAV;
                 }
 
                 strResult = lsOut[1];
@@ -568,7 +568,7 @@ namespace AuroraOCT.EVRARIA
                 // index 2 on. Fewer than three entries means no result and returns 3, the same
                 // value as NAV.
                 if (lsReceive == null || lsReceive.Count < 3)
-                    return 3;
+                    return (int)eLDDErr.NAV;
 
                 for (int i = 2; i < lsReceive.Count; i++)
                 {
@@ -615,7 +615,7 @@ namespace AuroraOCT.EVRARIA
                 if (rxOut == null || rxOut.Trim() == "")
                 {
                     strResult = "";
-                    return 3;
+                    return (int)eLDDErr.NAV;
                 }
 
                 strResult = lsOut[1];
@@ -639,7 +639,7 @@ namespace AuroraOCT.EVRARIA
             if (nRes == 0)
             {
                 if (lsReceive == null || lsReceive.Count < 3)
-                    return 3;
+                    return (int)eLDDErr.NAV;
 
                 // Same layout as the job result list: entries from index 2 on, and 3 when there
                 // are none.
@@ -890,7 +890,7 @@ namespace AuroraOCT.EVRARIA
                 //FileName parameter have string data type
                 nResult = 0;
 
-                return 2;
+                return (int)eLDDErr.INV;
             }
 
             string strResult = "";
@@ -924,7 +924,7 @@ namespace AuroraOCT.EVRARIA
             {
                 nResult = 0;
 
-                return 2;
+                return (int)eLDDErr.INV;
             }
 
             string strResult = "";
@@ -1039,19 +1039,19 @@ namespace AuroraOCT.EVRARIA
                     // The whole first line must equal a status code exactly; extra spaces or a
                     // different case fall through to 1.
                     if (listRes[0].CompareTo(LDDCommand.ACK) == 0)
-                        nResult = 0;
+                        nResult = (int)eLDDErr.ACK;
                     else if (listRes[0].CompareTo(LDDCommand.INV) == 0)
-                        nResult = 2;
+                        nResult = (int)eLDDErr.INV;
                     else if (listRes[0].CompareTo(LDDCommand.NAV) == 0)
-                        nResult = 3;
+                        nResult = (int)eLDDErr.NAV;
                     else if (listRes[0].CompareTo(LDDCommand.NMM) == 0)
-                        nResult = 4;
+                        nResult = (int)eLDDErr.NMM;
                     else if (listRes[0].CompareTo(LDDCommand.NRM) == 0)
-                        nResult = 5;
+                        nResult = (int)eLDDErr.NRM;
                     else
-                        nResult = 1;
+                        nResult = (int)eLDDErr.NCK;
 
-                    if (nResult == 0)
+                    if (nResult == (int)eLDDErr.ACK)
                     {
                         // A blank line right after ACK means the payload was not in the first
                         // packet. For example, "ACK\r\n" splits to ["ACK", ""], so one more read
@@ -1105,19 +1105,19 @@ namespace AuroraOCT.EVRARIA
 
                     int nResult = -1;
                     if (listRes[0].CompareTo(LDDCommand.ACK) == 0)
-                        nResult = 0;
+                        nResult = (int)eLDDErr.ACK;
                     else if (listRes[0].CompareTo(LDDCommand.INV) == 0)
-                        nResult = 2;
+                        nResult = (int)eLDDErr.INV;
                     else if (listRes[0].CompareTo(LDDCommand.NAV) == 0)
-                        nResult = 3;
+                        nResult = (int)eLDDErr.NAV;
                     else if (listRes[0].CompareTo(LDDCommand.NMM) == 0)
-                        nResult = 4;
+                        nResult = (int)eLDDErr.NMM;
                     else if (listRes[0].CompareTo(LDDCommand.NRM) == 0)
-                        nResult = 5;
+                        nResult = (int)eLDDErr.NRM;
                     else
-                        nResult = 1;
+                        nResult = (int)eLDDErr.NCK;
 
-                    if (nResult == 0)
+                    if (nResult == (int)eLDDErr.ACK)
                     {
                         if (listRes.Count > 1 && listRes[1].Trim() == "")
                         {
@@ -1165,17 +1165,17 @@ namespace AuroraOCT.EVRARIA
 
                     int nResult = -1;
                     if (lsstrReceive[0].CompareTo(LDDCommand.ACK) == 0)
-                        nResult = 0;
+                        nResult = (int)eLDDErr.ACK;
                     else if (lsstrReceive[0].CompareTo(LDDCommand.INV) == 0)
-                        nResult = 2;
+                        nResult = (int)eLDDErr.INV;
                     else if (lsstrReceive[0].CompareTo(LDDCommand.NAV) == 0)
-                        nResult = 3;
+                        nResult = (int)eLDDErr.NAV;
                     else if (lsstrReceive[0].CompareTo(LDDCommand.NMM) == 0)
-                        nResult = 4;
+                        nResult = (int)eLDDErr.NMM;
                     else if (lsstrReceive[0].CompareTo(LDDCommand.NRM) == 0)
-                        nResult = 5;
+                        nResult = (int)eLDDErr.NRM;
                     else
-                        nResult = 1;
+                        nResult = (int)eLDDErr.NCK;
 
                     return nResult;
                 }
@@ -1204,17 +1204,17 @@ namespace AuroraOCT.EVRARIA
 
                     int nResult = -1;
                     if (lsstrReceive[0].CompareTo(LDDCommand.ACK) == 0)
-                        nResult = 0;
+                        nResult = (int)eLDDErr.ACK;
                     else if (lsstrReceive[0].CompareTo(LDDCommand.INV) == 0)
-                        nResult = 2;
+                        nResult = (int)eLDDErr.INV;
                     else if (lsstrReceive[0].CompareTo(LDDCommand.NAV) == 0)
-                        nResult = 3;
+                        nResult = (int)eLDDErr.NAV;
                     else if (lsstrReceive[0].CompareTo(LDDCommand.NMM) == 0)
-                        nResult = 4;
+                        nResult = (int)eLDDErr.NMM;
                     else if (lsstrReceive[0].CompareTo(LDDCommand.NRM) == 0)
-                        nResult = 5;
+                        nResult = (int)eLDDErr.NRM;
                     else
-                        nResult = 1;
+                        nResult = (int)eLDDErr.NCK;
 
                     return nResult;
                 }
@@ -1240,7 +1240,7 @@ namespace AuroraOCT.EVRARIA
             int nsum = 0;
             int nError = 0;
             //data collect
-            int result = get_last_job_metric("KHD", "FTAVG", out strGetDatas);
+            int result = get_last_job_metric(OmniWELD.KHD, LDDMetricCode.FTAVG, out strGetDatas);
             // "X" entries are left out of both the sum and the divisor; an entry that fails to
             // parse adds 0 but still counts. Example: ["40", "X", "50"] sums 90 over 2 entries,
             // giving "45".
@@ -1290,7 +1290,7 @@ namespace AuroraOCT.EVRARIA
             int nResult = 0;
             bool bSeen = false;
             //data collect
-            int result = get_last_job_metric("KHD", "FTMIN", out strGetDatas);
+            int result = get_last_job_metric(OmniWELD.KHD, LDDMetricCode.FTMIN, out strGetDatas);
             // The first numeric entry seeds the minimum, a genuine zero included: ["30", "X",
             // "12"] gives "12". If every entry is "X" the result is "0".
             for (int i = 0; i < strGetDatas.Count; i++)
@@ -1330,7 +1330,7 @@ namespace AuroraOCT.EVRARIA
             int nResult = 0;
             bool bSeen = false;
             //data collect
-            int result = get_last_job_metric("KHD", "FTMAX", out strGetDatas);
+            int result = get_last_job_metric(OmniWELD.KHD, LDDMetricCode.FTMAX, out strGetDatas);
             // Same seeding rule as the minimum: ["30", "X", "12"] gives "30", and data that is all
             // "X" gives "0".
             for (int i = 0; i < strGetDatas.Count; i++)
@@ -1367,7 +1367,7 @@ namespace AuroraOCT.EVRARIA
             string sRet = "";
             int nResult = 0;
             //data collect
-            int result = get_last_job_metric("KHD", "QATDB", out strGetDatas);
+            int result = get_last_job_metric(OmniWELD.KHD, LDDMetricCode.QATDB, out strGetDatas);
             // Adds every non-"X" entry: ["3", "X", "4"] gives "7".
             for (int i = 0; i < strGetDatas.Count; i++)
             {
@@ -1405,7 +1405,7 @@ namespace AuroraOCT.EVRARIA
             string sRet = "";
             int nResult = 0;
             //data collect
-            int result = get_last_job_metric("KHD", "QATDA", out strGetDatas);
+            int result = get_last_job_metric(OmniWELD.KHD, LDDMetricCode.QATDA, out strGetDatas);
             // Same summation as the QATDB total, over the QATDA entries.
             for (int i = 0; i < strGetDatas.Count; i++)
             {
